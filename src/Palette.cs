@@ -54,6 +54,18 @@ public class Palette : UIBase {
 
         _hue.HueCall = HueCall;
         _colRect.RectColor = ColRectCall;
+
+        EventMgr.Instance.RegisterLinkEvent(EventID.RETURNBTNCALL, ReturnBtnLinkCall);
+    }
+
+    bool ReturnBtnLinkCall(bool state)
+    {
+        if (state && gameObject.activeSelf)
+        {
+            ClosePalette();
+            state = false;
+        }
+        return state;
     }
 
     public void CloseBtnCall()

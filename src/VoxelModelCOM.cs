@@ -614,7 +614,7 @@ public class VoxelModelCOM : MonoBehaviour
     }
 
     /*Get------*/
-    public PaintState PaintedState { get { return PaintQueue.Count == VoxCount ? PaintState.Completion : PaintQueue.Count > 0 ? PaintState.Uncompleted : PaintState.Unfinished; } }
+    public PaintState PaintedState { get { return PaintQueue.Count == VoxCount ? PaintState.Complete : PaintQueue.Count > 0 ? PaintState.Valid : PaintState.None; } }
     public bool PaintValid { get { return PaintQueue.Count > 0; } }
     public bool PaintComplete { get { return PaintQueue.Count == VoxCount; } }
 

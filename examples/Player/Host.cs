@@ -1,0 +1,148 @@
+// The Android host's part, as a console program: builds the top of the scene (placeholders, as the
+// engine stand-in describes), runs the start methods, then feeds the game the commands read from
+// standard input and prints the game's log and its calls to the host.
+using System;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Host
+{
+    /// <summary>Frames run after a command; a touch is one input frame.</summary>
+    public const int CommandFrames = 15;
+
+    public static void Main()
+    {
+        BuildScene();
+        string line;
+        while ((line = Console.ReadLine()) != null && Run(line))
+        {
+        }
+    }
+
+    public static void BuildScene()
+    {
+        GameObject cam = Node("Main Camera", null);
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+
+        GameObject ui = Node("UIRoot", null);
+        ui.AddComponent<Canvas>();
+        ui.AddComponent<CanvasScaler>().referenceResolution = new Vector2(720, 1280);
+        foreach (string layer in Enum.GetNames(typeof(UILayers)))
+            Node(layer, ui.transform);
+        ui.AddComponent<UIRootMgr>();
+
+        // Panels the scene keeps hidden until opened.
+        Transform room = ui.transform.Find("Middle/RoomUI");
+        foreach (string panel in new[] { "Palette", "BGColor", "Help" })
+            room.Find(panel).gameObject.SetActive(false);
+        ui.transform.Find("Middle/ReviewUI").gameObject.SetActive(false);
+        // The help screen's four pages (UIVideo names four) and their page dots.
+        Transform help = room.Find("Help/BG");
+        Transform content = help.Find("VideoView/Content");
+        for (int i = 0; i < 4; i++)
+        {
+            content.Find("Page" + i).localPosition = new Vector3((i - 3) * 720, 0, 0);
+            help.Find("Ticks/Tick" + i);
+        }
+        help.Find("VideoView").gameObject.AddComponent<ScrollStep>().Content = (RectTransform)content;
+
+        Node("SceneRoot", null).AddComponent<SceneRoot>();
+        Node("UnityAPI", null).AddComponent<UnityAPI>();
+        StandIn.RunStartMethods(typeof(SceneRoot).Assembly);
+        StandIn.Frames(1);
+    }
+
+    static GameObject Node(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        StandIn.MarkPlaceholder(go);
+        return go;
+    }
+
+    /// <summary>Runs one command line; false on quit.</summary>
+    public static bool Run(string line)
+    {
+        string[] a = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0)
+            return true;
+        int frames = CommandFrames;
+        switch (a[0])
+        {
+            case "send":
+                // Billing and ads answer unpaid here: only a test's own call sends these.
+                if (a[2] == "SubVIP" || a[2] == "Reward")
+                    Console.WriteLine("refused: " + a[2] + " comes from the billing or ad service");
+                else if (!StandIn.SendMessage(a[1], a[2], a.Length > 3 ? a[3] : null))
+                    Console.WriteLine("no object " + a[1]);
+                break;
+            case "touch":
+            case "touch2":
+                Vector2[] points = new Vector2[(a.Length - 2) / 2];
+                for (int i = 0; i < points.Length; i++)
+                    points[i] = new Vector2(Number(a[2 + 2 * i]), Number(a[3 + 2 * i]));
+                StandIn.Touch((TouchPhase)Enum.Parse(typeof(TouchPhase), a[1]), points);
+                frames = 1;
+                break;
+            case "click":
+                GameObject target = GameObject.Find(a[1]);
+                if (target == null)
+                    Console.WriteLine("no object " + a[1]);
+                else
+                    StandIn.Pointer(target, "Click", Vector2.zero, Vector2.zero);
+                break;
+            case "key":
+                StandIn.Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1]));
+                break;
+            case "frames":
+                frames = int.Parse(a[1]);
+                break;
+            case "dump":
+                frames = 0;
+                if (a.Length > 1)
+                {
+                    GameObject root = GameObject.Find(a[1]);
+                    if (root == null)
+                        Console.WriteLine("no object " + a[1]);
+                    else
+                        Dump(root.transform, "");
+                }
+                else
+                {
+                    foreach (GameObject root in StandIn.Roots)
+                        Dump(root.transform, "");
+                }
+                break;
+            case "quit":
+                return false;
+            default:
+                Console.WriteLine("unknown command: " + a[0]);
+                frames = 0;
+                break;
+        }
+        StandIn.Frames(frames);
+        return true;
+    }
+
+    static float Number(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    static void Dump(Transform t, string indent)
+    {
+        string line = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)");
+        foreach (Component c in t.gameObject.GetComponents<Component>())
+        {
+            if (c is Text)
+                line += " text=\"" + ((Text)c).text + "\"";
+            else if (c is Image)
+                line += " color=" + ((Image)c).color;
+        }
+        Console.WriteLine(line);
+        for (int i = 0; i < t.childCount; i++)
+            Dump(t.GetChild(i), indent + "  ");
+    }
+}
