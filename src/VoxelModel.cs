@@ -131,8 +131,10 @@ public class VoxelModel
             dummy = new GameObject("Dummy");
             dummy.transform.SetParent(operat.transform);
             dummy.transform.localPosition = Vector3.zero;
-            OperatCOM = operat.AddComponent<VoxelOperateCOM>();
+            // The model component goes first so that the operate component finds it in Awake, before
+            // a failed first load re-initialises both on its retry.
             ModelCOM = operat.AddComponent<VoxelModelCOM>();
+            OperatCOM = operat.AddComponent<VoxelOperateCOM>();
         }
         else
         {

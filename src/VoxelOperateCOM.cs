@@ -49,7 +49,7 @@ public class VoxelOperateCOM : MonoBehaviour
     private Vector3 tVerAng = Vector3.zero;       //目标角度
     private bool sflag = true;
 
-    private void Start()
+    private void Awake()
     {
         _operat = transform.parent;
         _dummy = transform.GetChild(0);

@@ -17,6 +17,7 @@ static class Game
     public const string Room = "UIRoot/Middle/RoomUI/";
     public static readonly List<string> Lines = new List<string>();
     public static readonly List<string> StartLines;
+    public static readonly bool HelpShownAtStart;
     public static readonly string DataPath = Path.Combine(Path.GetTempPath(), "voxel-tests-" + Guid.NewGuid().ToString("N"));
 
     static Game()
@@ -26,11 +27,12 @@ static class Game
         StandIn.Output = Lines.Add;
         Host.BuildScene();
         StartLines = Lines.ToList();
+        HelpShownAtStart = GameObject.Find(Room + "Help") != null;
     }
 
     public static string Saved(string name)
     {
-        return Path.Combine(DataPath, "UserSaved", name);
+        return LightBlock.PathUtils.ToUserModelBackPath() + name;
     }
 
     public static void Run(params string[] commands)

@@ -8,6 +8,11 @@ using Xunit;
 /// <summary>One test for each job of the game, through the scene as the host builds it.</summary>
 public class JobTests
 {
+    public JobTests()
+    {
+        Game.Lines.Clear();
+    }
+
     static RoomUI Room { get { return SceneRoot.Instance.RoomUI; } }
 
     static bool Turned(Quaternion q)
@@ -262,6 +267,7 @@ public class JobTests
     [Fact]
     public void Help_OpensOnFirstGame_PagesAndSkip()
     {
+        Assert.True(Game.HelpShownAtStart);
         Assert.False(UserDataMgr.Instance.FirstGame);
         Assert.Equal(0, PlayerPrefs.GetInt("FirstGame"));
         Game.Start("1#0");
@@ -286,8 +292,9 @@ public class JobTests
     [Fact]
     public void Languages_TextsFollowTheLanguage_EnglishOtherwise()
     {
-        Assert.Equal("Skip", GameObject.Find(Game.Room + "Help/BG/SkipBtn/Text") == null
-            ? MultiLanguage.Instance.GetLang("Skip") : GameObject.Find(Game.Room + "Help/BG/SkipBtn/Text").GetComponent<Text>().text);
+        Game.Click(Game.Room + "ButtonDummy/Button_Help");
+        Assert.Equal("Skip", GameObject.Find(Game.Room + "Help/BG/SkipBtn/Text").GetComponent<Text>().text);
+        Game.Click(Game.Room + "Help/BG/SkipBtn");
         Assert.Equal("跳过", MultiLanguage.Instance.GetLang("Skip", "zh-CN"));
         Assert.Equal("数据加载失败！", MultiLanguage.Instance.GetLang("Data loading failed!", "zh-CN"));
         Assert.Equal("Skip", MultiLanguage.Instance.GetLang("Skip", "xx"));
