@@ -2,7 +2,9 @@
 // engine stand-in describes), runs the start methods, then feeds the game the commands read from
 // standard input and prints the game's log and its calls to the host.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -123,7 +125,35 @@ public static class Host
                 break;
         }
         StandIn.Frames(frames);
+        Report();
         return true;
+    }
+
+    static string _model = "";
+    static readonly Dictionary<string, DateTime> _files = new Dictionary<string, DateTime>();
+
+    /// <summary>Prints what a command changed: the model and its painted voxels, and the files the game saved.</summary>
+    static void Report()
+    {
+        Transform root = SceneRoot.Instance.transform;
+        string model = "";
+        if (root.childCount > 0 && root.GetChild(0).gameObject.activeSelf)
+        {
+            VoxelModelCOM com = root.GetChild(0).Find("Operat").GetComponent<VoxelModelCOM>();
+            model = root.GetChild(0).name + ": " + com.AllVoxels.Count + " voxels, " + com.AllVoxels.FindAll(v => v.Painted).Count + " painted";
+        }
+        if (model != _model)
+            Console.WriteLine(model == "" ? "model hidden" : "model " + model);
+        _model = model;
+
+        foreach (string file in Directory.GetFiles(Application.persistentDataPath, "*", SearchOption.AllDirectories))
+        {
+            DateTime time = File.GetLastWriteTimeUtc(file);
+            DateTime seen;
+            if (Path.GetFileName(file) != "PlayerPrefs.txt" && (!_files.TryGetValue(file, out seen) || seen != time))
+                Console.WriteLine("saved " + Path.GetRelativePath(Application.persistentDataPath, file));
+            _files[file] = time;
+        }
     }
 
     static float Number(string s)
