@@ -1,16 +1,10 @@
-// Stand-in for Unity's canvas types (UnityEngine): Canvas, CanvasGroup, RectOffset and
+// Stand-in for Unity's canvas types (UnityEngine): Canvas, RectOffset and
 // RectTransformUtility; they hold values and draw nothing. A UI object's world position is in screen pixels.
 namespace UnityEngine
 {
     public class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
-    }
-
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
     }
 
     public class RectOffset

@@ -51,7 +51,6 @@ namespace UnityEngine.UI
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        public RectTransform content { get; set; }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
