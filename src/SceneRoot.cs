@@ -161,7 +161,8 @@ public class SceneRoot : MonoBehaviour
 
     private void VideoComplete()
     {
-        PauseShot();
+        _dec.Dispose();
+        _dec = null;
         _shotCall(true);
     }
 }
