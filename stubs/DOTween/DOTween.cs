@@ -8,7 +8,7 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease { Unset, Linear, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InExpo, OutExpo, InOutExpo, InBack, OutBack, InOutBack }
+    public enum Ease { OutQuad, InOutQuad, InCubic, OutCubic, OutExpo, InBack, OutBack, InOutBack }
 
     public abstract class Tween
     {
@@ -17,13 +17,6 @@ namespace DG.Tweening
         internal bool started, killed;
         internal TweenCallback onComplete;
         internal UnityEngine.Object target;
-
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            if (complete) { if (!started) Start(); Apply(1f, true); killed = true; onComplete?.Invoke(); }
-            killed = true;
-        }
 
         internal abstract void Start();
         internal abstract void Apply(float easedT, bool end);
@@ -49,19 +42,11 @@ namespace DG.Tweening
             const float s = 1.70158f, s2 = s * 1.525f;
             switch (e)
             {
-                case Ease.Linear: return t;
-                case Ease.InQuad: return t * t;
-                case Ease.Unset:
                 case Ease.OutQuad: return -t * (t - 2f);
                 case Ease.InOutQuad: return t < 0.5f ? 2f * t * t : -1f + (4f - 2f * t) * t;
                 case Ease.InCubic: return t * t * t;
                 case Ease.OutCubic: { float u = t - 1f; return u * u * u + 1f; }
-                case Ease.InOutCubic: return t < 0.5f ? 4f * t * t * t : (t - 1f) * (2f * t - 2f) * (2f * t - 2f) + 1f;
-                case Ease.InExpo: return t == 0f ? 0f : (float)Math.Pow(2, 10 * (t - 1));
                 case Ease.OutExpo: return t == 1f ? 1f : 1f - (float)Math.Pow(2, -10 * t);
-                case Ease.InOutExpo:
-                    if (t == 0f || t == 1f) return t;
-                    return t < 0.5f ? 0.5f * (float)Math.Pow(2, 20 * t - 10) : 1f - 0.5f * (float)Math.Pow(2, -20 * t + 10);
                 case Ease.InBack: return t * t * ((s + 1f) * t - s);
                 case Ease.OutBack: { float u = t - 1f; return u * u * ((s + 1f) * u + s) + 1f; }
                 case Ease.InOutBack:
