@@ -49,6 +49,12 @@ public static class Host
             help.Find("Ticks/Tick" + i);
         }
         help.Find("VideoView").gameObject.AddComponent<ScrollStep>().Content = (RectTransform)content;
+        // The background panel: a screen-wide viewport whose content starts at its left edge.
+        RectTransform view = (RectTransform)room.Find("BGColor/BGColorUI");
+        RectTransform swatches = (RectTransform)view.Find("Content");
+        view.sizeDelta = swatches.sizeDelta = new Vector2(720, 100);
+        view.pivot = swatches.pivot = new Vector2(0, 0.5f);
+        view.gameObject.AddComponent<ScrollRect>().content = swatches;
 
         Node("SceneRoot", null).AddComponent<SceneRoot>();
         Node("UnityAPI", null).AddComponent<UnityAPI>();
@@ -89,11 +95,32 @@ public static class Host
                 frames = 1;
                 break;
             case "click":
-                GameObject target = GameObject.Find(a[1]);
-                if (target == null)
+            case "press":
+            case "drag":
+                GameObject target = Find(a[1]);
+                if (target == null || !target.activeInHierarchy)
+                {
                     Console.WriteLine("no object " + a[1]);
-                else
+                    break;
+                }
+                if (a[0] == "click")
+                {
                     StandIn.Pointer(target, "Click", Vector2.zero, Vector2.zero);
+                    break;
+                }
+                // Pixels from the object's centre.
+                RectTransform box = target.transform as RectTransform;
+                Vector2 at = box == null ? target.transform.position
+                    : target.transform.TransformPoint(new Vector3(box.rect.x + box.rect.width / 2, box.rect.y + box.rect.height / 2, 0));
+                Vector2 by = new Vector2(Number(a[2]), Number(a[3]));
+                if (a[0] == "press")
+                {
+                    StandIn.Pointer(target, "Down", at + by, Vector2.zero);
+                    break;
+                }
+                StandIn.Pointer(target, "BeginDrag", at, Vector2.zero);
+                StandIn.Pointer(target, "Drag", at + by, by);
+                StandIn.Pointer(target, "EndDrag", at + by, Vector2.zero);
                 break;
             case "key":
                 StandIn.Key((KeyCode)Enum.Parse(typeof(KeyCode), a[1]));
@@ -105,7 +132,7 @@ public static class Host
                 frames = 0;
                 if (a.Length > 1)
                 {
-                    GameObject root = GameObject.Find(a[1]);
+                    GameObject root = Find(a[1]);
                     if (root == null)
                         Console.WriteLine("no object " + a[1]);
                     else
@@ -156,6 +183,27 @@ public static class Host
         }
     }
 
+    /// <summary>A path from a root; NAME[i] names the i-th (from 0) of the children called NAME.</summary>
+    static GameObject Find(string path)
+    {
+        List<GameObject> level = StandIn.Roots;
+        GameObject found = null;
+        foreach (string part in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+        {
+            int open = part.IndexOf('[');
+            string name = open < 0 ? part : part.Substring(0, open);
+            int index = open < 0 ? 0 : int.Parse(part.Substring(open + 1, part.Length - open - 2));
+            List<GameObject> named = level.FindAll(g => g.name == name);
+            if (index >= named.Count)
+                return null;
+            found = named[index];
+            level = new List<GameObject>();
+            for (int i = 0; i < found.transform.childCount; i++)
+                level.Add(found.transform.GetChild(i).gameObject);
+        }
+        return found;
+    }
+
     static float Number(string s)
     {
         return float.Parse(s, CultureInfo.InvariantCulture);
@@ -163,7 +211,17 @@ public static class Host
 
     static void Dump(Transform t, string indent)
     {
-        string line = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)");
+        // A name several siblings share gets the index a path takes.
+        string name = t.name;
+        List<Transform> named = new List<Transform>();
+        for (int i = 0; t.parent != null && i < t.parent.childCount; i++)
+        {
+            if (t.parent.GetChild(i).name == t.name)
+                named.Add(t.parent.GetChild(i));
+        }
+        if (named.Count > 1)
+            name += "[" + named.IndexOf(t) + "]";
+        string line = indent + name + (t.gameObject.activeSelf ? "" : " (inactive)");
         foreach (Component c in t.gameObject.GetComponents<Component>())
         {
             if (c is Text)

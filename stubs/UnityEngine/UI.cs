@@ -47,10 +47,25 @@ namespace UnityEngine.UI
         }
     }
 
-    public class ScrollRect : MonoBehaviour
+    // A drag moves the content sideways (the game scrolls only sideways), kept over the ScrollRect's
+    // own rect, which is its viewport, and reports the normalized position: 0 at the left edge, 1 at the right.
+    public class ScrollRect : MonoBehaviour, IDragHandler
     {
         public class ScrollRectEvent : UnityEvent<Vector2> { }
         public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
+        public RectTransform content { get; set; }
+
+        public void OnDrag(PointerEventData eventData)
+        {
+            Rect view = ((RectTransform)transform).rect;
+            Rect rect = content.rect;
+            float range = Mathf.Max(0f, rect.width - view.width);
+            float start = view.x - rect.x;
+            Vector3 pos = content.localPosition;
+            pos.x = Mathf.Clamp(pos.x + eventData.delta.x, start - range, start);
+            content.localPosition = pos;
+            onValueChanged.Invoke(new Vector2(range > 0f ? (start - pos.x) / range : 0f, 0f));
+        }
     }
 
     public abstract class LayoutGroup : MonoBehaviour
