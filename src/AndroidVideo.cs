@@ -19,6 +19,9 @@ public class AndroidVideo : VideoREC
 
     private bool startFlag;
 
+    // Guards the queue between the main thread and the encoder's callback thread.
+    private readonly object _lock = new object();
+
 
     public AndroidVideo(int width, int height, int fps, TextureFormat tf, string path, Action call) : base(width, height, call)
     {
@@ -36,7 +39,8 @@ public class AndroidVideo : VideoREC
     /// </summary>
     public override void Decode(byte[] data)
     {
-        _buff.Enqueue(data);
+        lock (_lock)
+            _buff.Enqueue(data);
         Start();
     }
 
@@ -81,22 +85,26 @@ public class AndroidVideo : VideoREC
     {
         if (_thread == null)
             _thread = Thread.CurrentThread;
-        if (_buff.Count > 0)
-            return _buff.Dequeue();
-        else
+        lock (_lock)
         {
-            // 结束录制
-            if (_complete)
+            if (_buff.Count > 0)
+                return _buff.Dequeue();
+            else
             {
-                // Queue drained after SetComplete(true): this is the only place the completion
-                // callback fires.
-                DecodeCompleteCall();
-                return null;
+                // 结束录制
+                if (_complete)
+                {
+                    // Queue drained after SetComplete(true): this is the only place the completion
+                    // callback fires.
+                    DecodeCompleteCall();
+                    return null;
+                }
             }
+            // Waits, with the lock released, until Decode or Dispose wakes it, then takes a frame if
+            // one arrived. A frame queued before the wait is seen above, so no wake-up is missed.
+            ResetThead(false);
+            return _buff != null && _buff.Count > 0 ? _buff.Dequeue() : null;
         }
-        // Suspends this thread until Decode resumes it, then takes a frame if one arrived.
-        ResetThead(false);
-        return _buff.Count > 0 ? _buff.Dequeue() : null;
     }
 
     private void ResetThead(bool state)
@@ -104,15 +112,12 @@ public class AndroidVideo : VideoREC
         // Does nothing until the callback thread has run at least once.
         if (_thread == null)
             return;
-        if (state)
+        lock (_lock)
         {
-            if (_thread.ThreadState == ThreadState.Suspended)
-                _thread.Resume();
-        }
-        else
-        {
-            if (_thread.ThreadState == ThreadState.Running)
-                _thread.Suspend();
+            if (state)
+                Monitor.Pulse(_lock);
+            else
+                Monitor.Wait(_lock);
         }
     }
 
@@ -120,8 +125,11 @@ public class AndroidVideo : VideoREC
     {
         if (_arec != null)
             _arec.Dispose();
+        // Decode must not be called after this, since the queue is gone; a waiting callback thread
+        // is woken and finds no frame.
+        lock (_lock)
+            _buff = null;
+        ResetThead(true);
         _thread = null;
-        // Decode must not be called after this, since the queue is gone.
-        _buff = null;
     }
 }

@@ -35,9 +35,10 @@ class LangItem
 
 	private void SetLang(string key, JSONNode data)
 	{
-		// Each language code is always stored, even if the entry lacks it.
+		// A code the entry lacks is not stored, so GetTxt falls back to the English text.
 		var txt = (string)data[key];
-		_langDic[key] = txt;
+		if (!string.IsNullOrEmpty(txt))
+			_langDic[key] = txt;
 	}
 
 	/// <summary>

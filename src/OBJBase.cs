@@ -76,9 +76,9 @@ public class OBJBase
 
     protected virtual void GetPrefabs(Assets asset)
     {
-        // Only an empty string falls back to the bundle's file name, and null does not. For
-        // example, "ui/palette" looks up "palette.prefab".
-        if (_AssetPath == string.Empty)
+        // An empty or null asset path falls back to the bundle's file name. For example,
+        // "ui/palette" looks up "palette.prefab".
+        if (string.IsNullOrEmpty(_AssetPath))
             _AssetPath = System.IO.Path.GetFileName(_ABPath);
 
         if (!string.IsNullOrEmpty(_AssetPath))

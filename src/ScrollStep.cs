@@ -94,8 +94,11 @@ public class ScrollStep : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
 
     public void SetScrollStep(int index) {
         _index = Mathf.Clamp(index, 0, sizeFilter.Step.Length - 1);
-        // This jumps straight to the step with no easing and fires the end callback at once.
-        Content.localPosition = sizeFilter.Step[_index];  //过度中时直接设置为目标值
+        // This jumps straight to the step with no easing, ends a running snap and fires the end
+        // callback at once.
+        targetPos = sizeFilter.Step[_index];
+        Content.localPosition = targetPos;  //过度中时直接设置为目标值
+        SlowAtion = false;
 
         ExcuteEvent();
     }

@@ -31,7 +31,7 @@ public class UIBase : OBJBase
         // scale.
         t.localScale = start;
 
-        t.DOScale(end, time).SetEase(Ease.InOutBack).OnComplete(() =>
+        t.DOScale(end, time).SetEase(ease).OnComplete(() =>
         {
             if (call != null) call();
         });

@@ -21,6 +21,8 @@ public class UIForm : UIBase
 
     public UIForm(string abPath,string assetPath)
     {
+        _ABPath = abPath;
+        _AssetPath = assetPath;
         LoadAsset();
     }
 

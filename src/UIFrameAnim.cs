@@ -73,6 +73,7 @@ public class UIFrameAnim : MonoBehaviour
         // Play right after is ignored.
         if (!Playing)
         {
+            this.index = index;
             _cor = StartCoroutine(Anim());
         }
     }
@@ -131,6 +132,7 @@ public class UIFrameAnim : MonoBehaviour
             // WaitForSeconds uses scaled time, so a time scale of 0 freezes the animation.
             yield return new WaitForSeconds(FrameTime);
         }
+        Playing = false;
     }
     #endregion
 }

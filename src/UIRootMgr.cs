@@ -56,8 +56,8 @@ public class UIRootMgr : MonoBehaviour {
             float canvastHeight = width * stand.y/stand.x;
             Debug.Log("标准高度:"+canvastHeight);
             // For example, a 1080×1920 reference with a 1080×2340 screen gives a target height of
-            // 1920, and 2340 / 1920 is clamped to 1.
-            float ratio = Mathf.Clamp01(height / canvastHeight);
+            // 1920; the screen is taller, so it matches width (0).
+            float ratio = height > canvastHeight ? 0 : Mathf.Clamp01(height / canvastHeight);
             Debug.Log("ratio:" + ratio);
             scaler.matchWidthOrHeight = ratio;
         }

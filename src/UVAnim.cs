@@ -200,9 +200,9 @@ public class UVAnim : MonoBehaviour
                         ExcuteEvent(PlayAction);
                     }
                 }
-                else if (_index > _frameCount)
+                else if (_index >= _frameCount)
                 {
-                    // Wraps once the index passes _frameCount; a non-looping run then fires
+                    // Wraps once the last frame has been sent; a non-looping run then fires
                     // StopAction, stops and hides the object.
                     _index = 0;
                     if (!Loop)

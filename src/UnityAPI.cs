@@ -105,7 +105,7 @@ public class UnityAPI : MonoBehaviour
             {
                 case "1":
                     UserDataMgr.Instance.Add(str[1]);
-                    SceneRoot.Instance.RoomUI.ShowBatchPaintCount();
+                    ShowBatchPaintState();
                     break;
                 default:
                     break;

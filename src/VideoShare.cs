@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
@@ -19,7 +20,8 @@ public class VideoShare
     /// </summary>
     public bool DecodeFlag = false;
 
-    public Queue<byte[]> Buff = new Queue<byte[]>();
+    // The main thread enqueues while the worker thread dequeues.
+    public ConcurrentQueue<byte[]> Buff = new ConcurrentQueue<byte[]>();
 
     private int _frameSize;
 
@@ -106,11 +108,13 @@ public class VideoShare
     {
         // Frames are placed at fixed _frameSize strides; a shorter frame leaves zero bytes up to
         // the stride.
-        byte[] data = new byte[_frameSize * Buff.Count];
+        // Only the frames counted here are taken; frames queued meanwhile wait for the next block.
+        int count = Buff.Count;
+        byte[] data = new byte[_frameSize * count];
         int index = 0;
-        while (Buff.Count > 0)
+        while (count-- > 0)
         {
-            var b = Buff.Dequeue();
+            Buff.TryDequeue(out var b);
             System.Buffer.BlockCopy(b, 0, data, index, b.Length);
             index += _frameSize;
         }
@@ -128,7 +132,7 @@ public class VideoShare
             byte[] bs;
             for (; count > 0; count--)
             {
-                bs = Buff.Dequeue();
+                Buff.TryDequeue(out bs);
                 System.Buffer.BlockCopy(bs, 0, data, index, bs.Length);
                 index += _frameSize;
             }
@@ -150,7 +154,8 @@ public class VideoShare
     {
         Release();
         // Thread.Abort halts the worker wherever it is, possibly without detaching from the JVM.
-        _thread.Abort();
+        if (_thread != null)
+            _thread.Abort();
         _thread = null;
     }
 }

@@ -62,7 +62,12 @@ public class VoxelModel
     /// <param name="path">模型文件路径</param>
     public void NewVoxelModel(string path)
     {
+        // A retry reads the same file again; no map id belongs to it, so none is left from an
+        // earlier model.
+        loadCount = 0;
         IsPreview = true;
+        _modelId = _archId = 0;
+        _path = path;
         _modelName = System.IO.Path.GetFileNameWithoutExtension(path);
         LoadAssetsMgr.Instance.LoadStream(path, LoadDataCall, false);
     }

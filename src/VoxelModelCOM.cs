@@ -880,6 +880,7 @@ public class VoxelModelCOM : MonoBehaviour
     {
         transform.localEulerAngles = Vector3.zero;
         lastSelect = -1;
+        _preview = false;
         // Collections are cleared before the voxels are recycled. AllVoxels is cleared last inside
         // RecycleVoxel, so every voxel reaches the pool before the list is emptied.
         PaintQueue.Clear();

@@ -68,6 +68,7 @@ public class VoxelOperateCOM : MonoBehaviour
                 {
                     StopPreviewRotate();
                     OperatLock = false;
+                    tVerAng = _dummy.localEulerAngles;
                 }
             }
         }
@@ -139,16 +140,16 @@ public class VoxelOperateCOM : MonoBehaviour
             {
                 batDelta = 0;
             }
-            // The pinch baseline is refreshed whenever a finger begins or rests, so a zoom starts
+            // The pinch baseline is refreshed whenever a finger begins or both rest, so a zoom starts
             // from the current spread and does not jump.
-            if (AnyTouchPhase(TouchPhase.Began) || AnyTouchPhase(TouchPhase.Stationary))
+            if (AnyTouchPhase(TouchPhase.Began) || AllToucPhase(TouchPhase.Stationary))
             {
                 touchDis = TwoTouchDistance(Input.touches);
             }
             if (AnyTouchPhase(TouchPhase.Moved))
             {
-                // Fingers moving in roughly the same direction (dot product of at least 0) pan;
-                // opposite directions zoom.
+                // Fingers moving in roughly the same direction (dot product above 0) pan; opposite
+                // directions, or one finger holding still, zoom.
                 if (IsTouchMove(Input.touches))//移动位置
                 {
                     TouchMove(Input.touches);
@@ -265,7 +266,7 @@ public class VoxelOperateCOM : MonoBehaviour
     private void RotateY(float x)
     {
         Vector3 _angle = _operat.eulerAngles;
-        _angle.x = Mathf.Clamp(TransEuler(_angle.x + x), limitDown, limitUp);
+        _angle.x = Mathf.Clamp(TransEuler(_angle.x) + TransEuler(x), limitDown, limitUp);
         RotateOperate(_angle);
     }
 
@@ -366,7 +367,7 @@ public class VoxelOperateCOM : MonoBehaviour
     /// <returns></returns>
     private bool IsTouchMove(Touch[] touches)
     {
-        return Vector2.Dot(touches[0].deltaPosition.normalized, touches[1].deltaPosition.normalized) >= 0;
+        return Vector2.Dot(touches[0].deltaPosition.normalized, touches[1].deltaPosition.normalized) > 0;
     }
 
     /// <summary>

@@ -63,6 +63,17 @@ public class JobTests
         Assert.Equal(PaintState.Complete, Game.Model.PaintedState);
         Assert.True(GameObject.Find(Game.Room + "CompleteEffect").activeSelf);
         Assert.Equal(1, Game.Count("[host] finishGeqOneWork()"));
+
+        // The effect sends only the frames it has.
+        UVAnim effect = Room.Effect;
+        effect.SetFrameCount(2);
+        float top = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            StandIn.Frames(1);
+            top = Mathf.Max(top, effect._mate.GetFloat("_Index"));
+        }
+        Assert.Equal(1f, top);
     }
 
     [Fact]
@@ -116,6 +127,17 @@ public class JobTests
         Assert.Equal(1f, scale.localScale.x, 3);
         Assert.False(Turned(pitch.rotation));
         Assert.True(yaw.localPosition.magnitude < 0.05f);
+
+        // One finger holding still while the other spreads zooms too.
+        Game.Run("touch2 Began 300 600 420 600", "touch2 Moved 300 600 520 600", "touch2 Moved 300 600 620 600", "touch2 Ended 300 600 620 600", "frames 30");
+        Assert.True(scale.localScale.x > 1.5f);
+
+        // Turning to a voxel that needs a downward turn while pitched down stays within the pitch limits.
+        pitch.eulerAngles = new Vector3(-10, 0, 0);
+        Voxel low = Game.Model.AllVoxels.First(v => Quaternion.FromToRotation(v.transform.position - pitch.position, Camera.main.transform.position - pitch.position).eulerAngles.x > 300);
+        Game.Operate.Peer2Voxel(low);
+        Game.Run("frames 15");
+        Assert.InRange(pitch.eulerAngles.x, 295f, 350f);
     }
 
     [Fact]
@@ -199,6 +221,12 @@ public class JobTests
         Game.Click("UIRoot/Upper/ReviewUI/BtnDummy/Button_Back");
         Assert.Null(GameObject.Find("UIRoot/Upper/ReviewUI"));
         Assert.True(unpainted.gameObject.activeSelf);
+
+        // A picture started during the replay ends the replay.
+        GameObject.Find(Game.Room + "ButtonDummy/Button_Conform").GetComponent<Button>().onClick.Invoke();
+        Game.Start("1#0");
+        Assert.DoesNotContain(Game.Lines, l => l.StartsWith("[exception]"));
+        Game.Click("UIRoot/Upper/ReviewUI/BtnDummy/Button_Back");
     }
 
     [Fact]
@@ -260,6 +288,8 @@ public class JobTests
 
         Game.Send("ResizeUnityCanvas", "1080#1440");
         Assert.Equal(0.75f, GameObject.Find("UIRoot").GetComponent<CanvasScaler>().matchWidthOrHeight, 3);
+        Game.Send("ResizeUnityCanvas", "1080#2340");
+        Assert.Equal(0f, GameObject.Find("UIRoot").GetComponent<CanvasScaler>().matchWidthOrHeight);
         Game.Start("1#0");
         Assert.False(UserDataMgr.Instance.VIP);
     }
@@ -287,6 +317,13 @@ public class JobTests
 
         Game.Click(bg + "SkipBtn");
         Assert.Null(GameObject.Find(Game.Room + "Help"));
+
+        // Opened again on the first page, a short drag settles back on it.
+        Game.Click(Game.Room + "ButtonDummy/Button_Help");
+        Vector3 first = view.transform.GetChild(0).localPosition;
+        Game.Run("drag " + bg + "VideoView -10 0", "frames 30");
+        Assert.Equal(first, view.transform.GetChild(0).localPosition);
+        Game.Click(bg + "SkipBtn");
     }
 
     [Fact]
@@ -299,6 +336,10 @@ public class JobTests
         Assert.Equal("数据加载失败！", MultiLanguage.Instance.GetLang("Data loading failed!", "zh-CN"));
         Assert.Equal("Skip", MultiLanguage.Instance.GetLang("Skip", "xx"));
         Assert.Equal("No such text", MultiLanguage.Instance.GetLang("No such text"));
+
+        // An entry that lacks a language gives its English text.
+        object item = System.Activator.CreateInstance(typeof(MultiLanguage).Assembly.GetType("LangItem"), SimpleJSON.JSON.Parse("{\"en\": \"Skip\", \"fr\": \"Passer\"}"));
+        Assert.Equal("Skip", item.GetType().GetMethod("GetTxt").Invoke(item, new object[] { "de" }));
     }
 
     [Fact]

@@ -46,6 +46,28 @@ public class RuleTests
         Game.Run("key Escape");
         Assert.Null(GameObject.Find("UIRoot/Top/ConfirmWin"));
         Assert.Equal(0, Game.Count("[host] goBackStart()"));
+
+        // A model opened by its file retries that file, not the picture before it.
+        Game.Start("1#0");
+        string broken = Path.Combine(Game.DataPath, "broken.bytes");
+        File.WriteAllBytes(broken, BuiltIn.Take(40).ToArray());
+        SceneRoot.Instance.VM.NewVoxelModel(broken);
+        StandIn.Frames(5);
+        Assert.Empty(Game.Model.AllVoxels);
+        SceneRoot.Instance.RoomUI.CloseUI();
+        Assert.NotNull(GameObject.Find(win + "Button_Confirm"));
+        Game.Run("key Escape");
+    }
+
+    [Fact]
+    public void BundleForms_LoadTheirPrefab()
+    {
+        // Without an asset path the bundle's file name names the prefab.
+        OBJBase plain = new OBJBase("res/modelfile");
+        UIForm form = new UIForm("res/modelfile", "model_1");
+        StandIn.Frames(2);
+        Assert.Equal("modelfile", plain.gameObject.name);
+        Assert.Equal("model_1", form.gameObject.name);
     }
 
     [Fact]

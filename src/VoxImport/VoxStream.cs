@@ -38,7 +38,7 @@ public class VoxStream {
                 throw new IOException("文件流读取异常！");
             }
             // Reading past the end throws instead of returning a short array.
-            if (CanRead && count <= this.buff.Length - this.readindex)
+            if (count <= this.buff.Length - this.readindex)
             {
                 byte[] meta = new byte[count + offset];
                 Buffer.BlockCopy(this.buff, this.readindex, meta, offset, count);

@@ -373,7 +373,8 @@ namespace UnityEngine
                     Vector2 last = down != null && i < down.Length ? down[i] : pos[i];
                     current[i] = new Touch
                     {
-                        fingerId = i, position = pos[i], phase = phase,
+                        // A finger that has not moved rests, as on a device.
+                        fingerId = i, position = pos[i], phase = phase == TouchPhase.Moved && pos[i] == last ? TouchPhase.Stationary : phase,
                         deltaPosition = phase == TouchPhase.Began ? Vector2.zero : pos[i] - last
                     };
                 }

@@ -80,7 +80,9 @@ namespace Lime.Unity.Common
             _callback = callback;
             // The callback and pinned handle are static, so a second instance replaces the first
             // one's frame source.
-            MV_SetOnFrameCallback(OnFrameCallbackImpl);
+            // The delegate is kept in a static field so that it outlives the native call.
+            ax = OnFrameCallbackImpl;
+            MV_SetOnFrameCallback(ax);
         }
 
         /// <summary>
