@@ -57,7 +57,7 @@ public class CancelConfirmWin : ConfirmWin
         // The cancel text is set before the base call, which stores the callback and shows the
         // window.
         _cancelBtnTxt.text = cancelBtnTxt;
-        return base.ShowMsg(msg, call, btnTxt); ;
+        return base.ShowMsg(msg, call, btnTxt);
     }
 
     protected void CancelBtnCall()

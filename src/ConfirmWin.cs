@@ -78,7 +78,7 @@ public class ConfirmWin : WinBase
         _confirmBtnTxt.text = btnTxt;
         // Replaced on every show; null means no callback.
         BtnCall = call;
-        return ShowMsg(msg); ;
+        return ShowMsg(msg);
     }
 
 

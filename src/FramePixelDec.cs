@@ -62,15 +62,15 @@ public class FramePixelDec
         // first.
         for (int i = 0; i < COLORSIZE; ++i)
         {
-            Y_R[i] = (ushort)((int)(i * 1224) >> 12);
-            Y_G[i] = (ushort)((int)(i * 2404) >> 12);
-            Y_B[i] = (ushort)((int)(i * 469) >> 12);
-            U_R[i] = (ushort)((int)(i * 692) >> 12);
-            U_G[i] = (ushort)((int)(i * 1356) >> 12);
+            Y_R[i] = (ushort)((i * 1224) >> 12);
+            Y_G[i] = (ushort)((i * 2404) >> 12);
+            Y_B[i] = (ushort)((i * 469) >> 12);
+            U_R[i] = (ushort)((i * 692) >> 12);
+            U_G[i] = (ushort)((i * 1356) >> 12);
             // U_B is i/2. It also serves as the red weight of V below.
-            U_B[i] = (ushort)((int)(i) >> 1);
-            V_G[i] = (ushort)((int)(i * 1731) >> 12);
-            V_B[i] = (ushort)((int)(i * 334) >> 12);
+            U_B[i] = (ushort)(i >> 1);
+            V_G[i] = (ushort)((i * 1731) >> 12);
+            V_B[i] = (ushort)((i * 334) >> 12);
         }
     }
 

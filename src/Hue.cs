@@ -91,7 +91,7 @@ public class Hue : UIBase
         {
             // Fraction inside the current segment. For example, i=10 gives 10 % 6.67 = 3.33, so
             // per is 0.5.
-            per = (float)(i % OnePartSize) / OnePartSize;
+            per = (i % OnePartSize) / OnePartSize;
             if (i < ints[0])
             {
                 nextBytes2 = Mathf.Lerp(min, max, per);

@@ -105,11 +105,11 @@ public class Palette : UIBase {
     public void ShowPalette(VoxelMaterial vmate)
     {
         SetActive(true);
-        _defualtCol = (Color)vmate.DefualtColor;
+        _defualtCol = vmate.DefualtColor;
         _defualtImage.color = _defualtCol;
         // Places the sliders before the grow animation. Their events repaint the square and set
         // _selectCol to the paint colour.
-        CalColorPos((Color)vmate.PaintColor);
+        CalColorPos(vmate.PaintColor);
         // Starts at scale 0 so the panel grows in over 0.2 s.
         _palette.transform.localScale = Vector3.zero;
         _palette.DOScale(Vector3.one, 0.2f).SetEase(Ease.OutCubic);

@@ -56,6 +56,6 @@ public class UIForm : UIBase
     protected virtual void SetUILayer(Transform t, UILayers layer)
     {
         t.SetParent(UIRootMgr.Instance.GetLayer(layer), false);
-        t.localScale = Vector3.one; ;
+        t.localScale = Vector3.one;
     }
 }

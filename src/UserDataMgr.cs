@@ -31,7 +31,7 @@ public class UserDataMgr {
             return firstGame > 0;
         }
         set {
-            firstGame = value ? (byte) 1 : (byte) 0;
+            firstGame = value ? 1 : 0;
         }
     }
 

@@ -46,7 +46,7 @@ public class VoxelMaterial
         start = start + c;
         PaintColor = GetColor32(data, start, c);
         start = start + c;
-        PaintMate.color = (Color)PaintColor;
+        PaintMate.color = PaintColor;
     }
 
     private Color32 GetColor32(byte[] data, int start, int count)

@@ -208,7 +208,7 @@ public class VoxelOperateCOM : MonoBehaviour
     public void TouchMove(Touch[] touchs)
     {
         // Pan follows only the first finger, damped by RatioR so it slows down when zoomed in.
-        Vector3 deltaMove = (Vector3)(touchs[0].deltaPosition * moveRatio * RatioR());
+        Vector3 deltaMove = touchs[0].deltaPosition * moveRatio * RatioR();
         targetMove += deltaMove;
         MoveDummy(targetMove);
     }

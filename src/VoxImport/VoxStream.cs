@@ -84,8 +84,7 @@ public class VoxStream {
 
         public string ReadChunkName(int length = 4)
         {
-            var str = Encoding.UTF8.GetString(GetBytes(length));
-            return str;
+            return Encoding.UTF8.GetString(GetBytes(length));
         }
 
         /// <summary>
@@ -95,8 +94,7 @@ public class VoxStream {
         /// <returns></returns>
         public string ReadStr(int length)
         {
-            var str = Encoding.UTF8.GetString(GetBytes(length));
-            return str;
+            return Encoding.UTF8.GetString(GetBytes(length));
         }
 
         public string ReadSTRING()

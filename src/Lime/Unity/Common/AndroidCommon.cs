@@ -36,7 +36,7 @@ namespace Lime.Unity.Common
                 {
                     try
                     {
-                        _SDK_INT = (int)GetVerInfo().GetStatic<int>("SDK_INT");
+                        _SDK_INT = GetVerInfo().GetStatic<int>("SDK_INT");
                     }
                     catch { }
                 }
@@ -48,12 +48,12 @@ namespace Lime.Unity.Common
         public static string RELEASE
         {
             // Unlike SDK_INT this is not cached and throws if the Java class could not be created.
-            get { return (string)GetVerInfo().GetStatic<string>("RELEASE"); }
+            get { return GetVerInfo().GetStatic<string>("RELEASE"); }
         }
 
         public static string BASE_OS
         {
-            get { return (string)GetVerInfo().GetStatic<string>("BASE_OS"); }
+            get { return GetVerInfo().GetStatic<string>("BASE_OS"); }
         }
 
         public static bool IsGtEqV21

@@ -98,8 +98,7 @@ namespace Lime.Unity.Common
             if (buf != null)
             {
                 _gch = GCHandle.Alloc(buf, GCHandleType.Pinned); // 锚定内存
-                IntPtr ptr = _gch.Value.AddrOfPinnedObject(); // 取得首地址
-                return ptr;
+                return _gch.Value.AddrOfPinnedObject(); // 取得首地址
             }
             // A null frame reaches native code as a zero pointer.
             return IntPtr.Zero;
