@@ -186,7 +186,7 @@ public class BGColorUI : UIBase
         _animCount = _animCount < itemList.Count ? _animCount : itemList.Count;
         // Total width = padding + n * (item + space) + padding - space, i.e. equal padding on both
         // ends and no gap after the last swatch.
-        _contentWidth = CalCulateLength(itemList.Count) + _padding - _space;
+        _contentWidth = CalculateLength(itemList.Count) + _padding - _space;
         _maxWidth = _contentWidth - _minWidth;
         _rectContent.sizeDelta = new Vector2(_contentWidth, _itemHeight);
     }
@@ -199,7 +199,7 @@ public class BGColorUI : UIBase
         return padding ? _padding + len : len;
     }
 
-    float CalCulateLength(int i)
+    float CalculateLength(int i)
     {
         return _padding + ((_itemWidth + _space) * Mathf.Clamp(i, 0, itemList.Count));
     }
@@ -211,7 +211,7 @@ public class BGColorUI : UIBase
     public void RepositionContent(int id, bool limit = false)
     {
         Vector2 tar = _rectContent.anchoredPosition;
-        var len = CalCulateLength(id) - (id > 0 ? _space : _padding);
+        var len = CalculateLength(id) - (id > 0 ? _space : _padding);
         tar.x = -(limit ? (len > _maxWidth ? _maxWidth : (len < _minWidth ? 0 : len)) : len);
         _rectContent.anchoredPosition = tar;
     }

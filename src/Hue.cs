@@ -72,13 +72,13 @@ public class Hue : UIBase
         float OnePartSize = _width / 6f;
         // Starts at red (1,0,0), and channels carry over between segments. In order: green rises,
         // red falls, blue rises, green falls, red rises, blue falls.
-        float nextBytes = max;
-        float nextBytes2 = min;
-        float nextBytes3 = min;
+        float red = max;
+        float green = min;
+        float blue = min;
         float per = 0;
 
         // Segment boundaries for width 40: about 6.67, 13.33, 20, 26.67, 33.33.
-        var ints = new[]
+        var bounds = new[]
        {
             OnePartSize,
             OnePartSize * 2,
@@ -92,32 +92,32 @@ public class Hue : UIBase
             // Fraction inside the current segment. For example, i=10 gives 10 % 6.67 = 3.33, so
             // per is 0.5.
             per = (i % OnePartSize) / OnePartSize;
-            if (i < ints[0])
+            if (i < bounds[0])
             {
-                nextBytes2 = Mathf.Lerp(min, max, per);
+                green = Mathf.Lerp(min, max, per);
             }
-            else if (i < ints[1])
+            else if (i < bounds[1])
             {
-                nextBytes = Mathf.Lerp(max, min, per);
+                red = Mathf.Lerp(max, min, per);
             }
-            else if (i < ints[2])
+            else if (i < bounds[2])
             {
-                nextBytes3 = Mathf.Lerp(min, max, per);
+                blue = Mathf.Lerp(min, max, per);
             }
-            else if (i < ints[3])
+            else if (i < bounds[3])
             {
-                nextBytes2 = Mathf.Lerp(max, min, per);
+                green = Mathf.Lerp(max, min, per);
             }
-            else if (i < ints[4])
+            else if (i < bounds[4])
             {
-                nextBytes = Mathf.Lerp(min, max, per);
+                red = Mathf.Lerp(min, max, per);
             }
             else
             {
-                nextBytes3 = Mathf.Lerp(max, min, per);
+                blue = Mathf.Lerp(max, min, per);
             }
 
-            cols[i] = new Color(nextBytes, nextBytes2, nextBytes3);
+            cols[i] = new Color(red, green, blue);
         }
 
         return cols;

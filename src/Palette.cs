@@ -8,7 +8,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Palette : UIBase {
     private Transform _palette;
-    private Button _colosBtn;
+    private Button _closeBtn;
     private Button _defualtBtn;
     private Button _doneBtn;
     private Image _defualtImage;
@@ -33,7 +33,7 @@ public class Palette : UIBase {
 
     protected override void GetComponent()
     {
-        _colosBtn = transform.Find("CloseBtn").GetComponent<Button>();
+        _closeBtn = transform.Find("CloseBtn").GetComponent<Button>();
         _palette = transform.Find("PaletteBG");
         _defualtBtn = _palette.Find("DefualtBtn").GetComponent<Button>();
         _doneBtn = _palette.Find("Done").GetComponent<Button>();
@@ -48,7 +48,7 @@ public class Palette : UIBase {
 
     protected override void AddEvent()
     {
-        AddBtnEvent(_colosBtn, CloseBtnCall);
+        AddBtnEvent(_closeBtn, CloseBtnCall);
         AddBtnEvent(_defualtBtn, DefualtBtnCall);
         AddBtnEvent(_doneBtn, DoneBtnCall);
 

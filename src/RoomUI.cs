@@ -136,7 +136,7 @@ public class RoomUI : UIForm {
 
         _palette.SelectColorCall = PaletteCall;
 
-        EventMgr.Instance.RegisterLinkEvent(EventID.RETURNBTNCALL, ReternBtnLinkCall);
+        EventMgr.Instance.RegisterLinkEvent(EventID.RETURNBTNCALL, ReturnBtnLinkCall);
     }
 
     private void InitShow() {
@@ -376,7 +376,7 @@ public class RoomUI : UIForm {
     #endregion
 
     #region 功能按钮
-    private bool ReternBtnLinkCall(bool state) {
+    private bool ReturnBtnLinkCall(bool state) {
         Play(false);
         SceneRoot.Instance.VM.StopReview();
         return state;
@@ -523,8 +523,8 @@ public class RoomUI : UIForm {
     private void ResizeScrollRect(int count) {
         // The content width is count × (item width + spacing) but never less than the viewport
         // width. For example, 8 × (100 + 10) = 880.
-        float radio = count * (colorItems[0].Width + space);
-        float tmp = radio > _width ? radio : _width;
+        float contentWidth = count * (colorItems[0].Width + space);
+        float tmp = contentWidth > _width ? contentWidth : _width;
         _group.sizeDelta = new Vector2(tmp, _height);
         _group.anchoredPosition = Vector2.zero;
     }

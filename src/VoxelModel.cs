@@ -149,20 +149,20 @@ public class VoxelModel
             ModelCOM.Init();
         }
 
-        bool create_success = false;
+        bool createSuccess = false;
         string msg = "data loading failed!";
         if (assets.Valid)
         {
             byte[] data = assets.LoadBytes(_modelName);
             if (data != null)
             {
-                GalvelioVoxelReader nvr = new GalvelioVoxelReader(data);
+                GalvelioVoxelReader reader = new GalvelioVoxelReader(data);
                 // Must run before CreateModel because it consumes header bytes from the reader.
-                GetModelCenter(nvr);
-                create_success = ModelCOM.CreateModel(_cube, dummy, nvr);
+                GetModelCenter(reader);
+                createSuccess = ModelCOM.CreateModel(_cube, dummy, reader);
             }
         }
-        CreateModelEvent(create_success, assets, msg);
+        CreateModelEvent(createSuccess, assets, msg);
     }
 
     private void CreateModelEvent(bool success, Assets assets, string msg)
@@ -224,11 +224,11 @@ public class VoxelModel
     /// <summary>
     /// 获取模型的中心
     /// </summary>
-    private void GetModelCenter(GalvelioVoxelReader nvr)
+    private void GetModelCenter(GalvelioVoxelReader reader)
     {
         // The first 12 bytes are skipped to reach the stored center vector.
-        nvr.SkipBytes(12);
-        VoxBase.CenterOffset = nvr.ReadVec3();
+        reader.SkipBytes(12);
+        VoxBase.CenterOffset = reader.ReadVec3();
         SceneRoot.Instance.CameraMgr.SetCameraPos(VoxBase.CenterOffset, DummyPos);
     }
 
@@ -329,10 +329,10 @@ public class VoxelModel
         string path = PathUtils.ToUserModelBackPath(true) + PathUtils.CombineModelName(_modelId, _archId, true);
         byte[] head = new byte[] { 0, 0, 0, 1 };
         // The writer gets a 1 MiB buffer size.
-        GalvelioVoxelWriter nvw = new GalvelioVoxelWriter(path, 1048576);
-        if (nvw.Write(head, ModelCOM))
+        GalvelioVoxelWriter writer = new GalvelioVoxelWriter(path, 1048576);
+        if (writer.Write(head, ModelCOM))
         {
-            nvw.WriteToFile();
+            writer.WriteToFile();
         }
         else
         {

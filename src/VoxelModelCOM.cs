@@ -64,9 +64,9 @@ public class VoxelModelCOM : MonoBehaviour
     /// SetData has no braces, so GenerateVoxel only runs when SetData returns true; either failure
     /// returns false and leaves the colour dummies and the UI untouched.
     /// </summary>
-    public bool CreateModel(GameObject cube, GameObject parent, GalvelioVoxelReader nvr)
+    public bool CreateModel(GameObject cube, GameObject parent, GalvelioVoxelReader reader)
     {
-        if (SetData(cube, parent, nvr))
+        if (SetData(cube, parent, reader))
         //设置模型相关
         if (GenerateVoxel()) //初始化模型
         {
@@ -85,14 +85,14 @@ public class VoxelModelCOM : MonoBehaviour
     /// </summary>
     /// <param name="cube">体素mesh对象cube</param>
     /// <param name="parent">体素父物体</param>
-    /// <param name="nvr">体素数据</param>
-    private bool SetData(GameObject cube, GameObject parent, GalvelioVoxelReader nvr)
+    /// <param name="reader">体素数据</param>
+    private bool SetData(GameObject cube, GameObject parent, GalvelioVoxelReader reader)
     {
         try
         {
             //数据转换 (颜色数据，体素数据)
-            _colorData = nvr.ColorData();
-            _data = nvr.VoxelData();
+            _colorData = reader.ColorData();
+            _data = reader.VoxelData();
             //初始化 体素个数  8个bytes表述一个体素的 xyz i
             VoxCount = _data.Length >> 3;
             // Capacity only grows, so a smaller model reuses the lists without reallocating.

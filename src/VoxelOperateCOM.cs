@@ -263,7 +263,7 @@ public class VoxelOperateCOM : MonoBehaviour
         RotateDummyLocal(tVerAng);
     }
 
-    private void RotateY(float x)
+    private void RotateX(float x)
     {
         Vector3 _angle = _operat.eulerAngles;
         _angle.x = Mathf.Clamp(TransEuler(_angle.x) + TransEuler(x), limitDown, limitUp);
@@ -655,7 +655,7 @@ public class VoxelOperateCOM : MonoBehaviour
         var startDir = ((vox.transform.position) - _operat.position);
         var targetDir = SceneRoot.Instance.CameraMgr.MainCamera.transform.position - (_operat.position);
         var angle = Quaternion.FromToRotation(startDir, targetDir).eulerAngles;
-        RotateY(angle.x);
+        RotateX(angle.x);
         tVerAng.y += angle.y;
         RotateDummyLocal(tVerAng);
     }

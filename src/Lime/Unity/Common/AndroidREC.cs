@@ -22,7 +22,7 @@ namespace Lime.Unity.Common
         private delegate IntPtr OnFrameCallback();
         private static GCHandle? _gch = null;
         private static Func<byte[]> _callback = null;
-        private static OnFrameCallback ax;
+        private static OnFrameCallback _frameCallback;
 
         /// <summary>
         /// If the Java object cannot be created, State stays false and every call below does
@@ -81,8 +81,8 @@ namespace Lime.Unity.Common
             // The callback and pinned handle are static, so a second instance replaces the first
             // one's frame source.
             // The delegate is kept in a static field so that it outlives the native call.
-            ax = OnFrameCallbackImpl;
-            MV_SetOnFrameCallback(ax);
+            _frameCallback = OnFrameCallbackImpl;
+            MV_SetOnFrameCallback(_frameCallback);
         }
 
         /// <summary>
